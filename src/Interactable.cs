@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class Interactable : MonoBehaviour
+{
+    public AudioClip[] voices;
+    public bool switchLight;
+    public GameObject thingToSwitch;
+    public bool Music = true;
+    public void Interact(Vector3 a)
+    {
+        // Music takes priority, so switchLight is ignored while Music is on.
+        if (Music)
+        {
+            // Integer Random.Range excludes its max, so any clip can be picked; voices must not be
+            // empty here.
+            AudioManager.Instance.PlayGlobalAudio(voices[Random.Range(0, voices.Length)]);
+            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, a);
+        }
+        else if (switchLight)
+        {
+            // Under an inactive parent activeInHierarchy is false, so this always activates.
+            thingToSwitch.SetActive(!thingToSwitch.activeInHierarchy);
+            if (voices.Length > 0)
+            {
+                AudioManager.Instance.PlayGlobalAudio(voices[0]);
+            }
+        }
+
+    }
+    public void ts(Vector3 bdc)
+    {
+        if (Music)
+        {
+            AudioManager.Instance.PlayGlobalAudio(voices[Random.Range(0, voices.Length)]);
+            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, bdc);
+        }
+        else if (switchLight)
+        {
+            thingToSwitch.SetActive(!thingToSwitch.activeInHierarchy);
+            if (voices.Length > 0)
+            {
+                AudioManager.Instance.PlayGlobalAudio(voices[0]);
+            }
+        }
+
+    }
+
+}
