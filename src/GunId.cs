@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GunId : MonoBehaviour
+{
+    public bool bought;
+    public int price;
+}

@@ -1,0 +1,4 @@
+public static class MyPlayerPrefs
+{
+    public const string grenades = "Grenades";
+}

@@ -1,0 +1,7 @@
+public enum WeaponType
+{
+    Grenade,
+    launcher,
+    Hand,
+    ShotGun
+}
