@@ -190,7 +190,7 @@ public class Weapon : MonoBehaviour {
 
 	public void addBoom()
 	{
-		PlayerPrefs.SetInt(MyPlayerPrefs.grenades,PlayerPrefs.GetInt(MyPlayerPrefs.grenades,0) + 1);
+		PlayerPrefs.SetInt(MyPlayerPrefs.grenades,PlayerPrefs.GetInt(MyPlayerPrefs.grenades,1) + 1);
 		ammo = PlayerPrefs.GetInt(MyPlayerPrefs.grenades);
 		if (ammo > 0 )
 		{

@@ -253,6 +253,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy)
                 {
+                    go.active = false;
                     Activation(go, false);
                 }
                 go.transform.parent?.children.Remove(go.transform);
