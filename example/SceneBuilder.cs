@@ -75,7 +75,7 @@ public static class SceneBuilder
         Make("Culler", root).AddComponent<Culler>();
         GameObject trigger = police ? Make("PoliceTrigger", root) : Hidden("HitTrigger", root);
         trigger.AddComponent<PoliceTrigger>();
-        trigger.AddComponent<CapsuleCollider>().isTrigger = true;
+        trigger.AddComponent<CapsuleCollider>();
         man.hitTrigger = trigger;
         man.IsPolice = police;
         if (police)

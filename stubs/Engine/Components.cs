@@ -17,16 +17,15 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public Vector3 angularVelocity;
-        public float mass = 1;
         public bool isKinematic;
         public bool detectCollisions = true;
 
-        /// <summary>Every force is taken as an impulse; a kinematic body is not moved by forces.</summary>
+        /// <summary>Every force is taken as an impulse on a unit mass; a kinematic body is not moved by forces.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic)
             {
-                velocity += force / mass;
+                velocity += force;
             }
         }
 
@@ -34,7 +33,7 @@ namespace UnityEngine
         {
             if (!isKinematic)
             {
-                angularVelocity += torque / mass;
+                angularVelocity += torque;
             }
         }
 
@@ -47,7 +46,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         internal virtual float Extent { get { return 0.5f; } }
     }
@@ -61,9 +59,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 size = Vector3.one;
-
-        internal override float Extent { get { return Mathf.Abs(System.Math.Max(size.x, System.Math.Max(size.y, size.z))) / 2; } }
     }
 
     public struct RaycastHit

@@ -324,7 +324,7 @@ namespace UnityEngine
             }
             foreach (FieldInfo f in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (!f.IsNotSerialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                 {
                     f.SetValue(copy, CloneValue(f.GetValue(source), map));
                 }
