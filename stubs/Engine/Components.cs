@@ -170,8 +170,8 @@ namespace UnityEngine
         {
             get
             {
-                GameObject g = EngineLoop.objects.Find(o => o.tag == "MainCamera" && o.activeInHierarchy && o.GetComponent<Camera>() && o.GetComponent<Camera>().enabled);
-                return g == null ? null : g.GetComponent<Camera>();
+                return EngineLoop.objects.Where(o => o.tag == "MainCamera" && o.activeInHierarchy)
+                    .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
             }
         }
     }
