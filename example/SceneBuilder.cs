@@ -167,6 +167,8 @@ public static class SceneBuilder
         loader.backR = new Vector3(0, 0, 5);
         loader.slideSpeed = 50;
 
+        // The shop wakes before the player, so the guns load their magazines from the saved ammo.
+        Inventory inventory = Make("Shop", null, 30, 0, 30).AddComponent<Inventory>();
         GameObject playerObject = Make("Player", null, 0, 1, 0);
         playerObject.tag = "Player";
         playerObject.AddComponent<CapsuleCollider>().radius = 1;
@@ -261,7 +263,6 @@ public static class SceneBuilder
         ai.alivePeople.Add(walker.transform);
         ai.idlePeople.Add(dancer.transform);
 
-        Inventory inventory = Make("Shop", null, 30, 0, 30).AddComponent<Inventory>();
         GunId shotgunShop = Make("ShotgunShop", inventory.gameObject).AddComponent<GunId>();
         shotgunShop.bought = true;
         GunId launcherShop = Make("LauncherShop", inventory.gameObject, 2, 0, 0).AddComponent<GunId>();

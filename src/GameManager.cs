@@ -439,14 +439,14 @@ public class GameManager : MonoBehaviour
                 ManAI people = col.GetComponent<ManAI>();
                 bool scared = people.GetScared();
                 // Only people who are not yet scared count, and nothing counts when state is
-                // false. Music plays once per call if anyone counted.
+                // false. Music plays if anyone counted, at most once in 5 s.
                 if (state && !scared)
                 {
                     x++;
                 }
             }
         }
-        if (x > 0)
+        if (x > 0 && cx)
         {
             AudioManager.Instance.PlayGlobalAudio(AudioManager.Instance.runMusic);
             cx = false;

@@ -18,8 +18,7 @@ public class Interactable : MonoBehaviour
         }
         else if (switchLight)
         {
-            // Under an inactive parent activeInHierarchy is false, so this always activates.
-            thingToSwitch.SetActive(!thingToSwitch.activeInHierarchy);
+            thingToSwitch.SetActive(!thingToSwitch.activeSelf);
             if (voices.Length > 0)
             {
                 AudioManager.Instance.PlayGlobalAudio(voices[0]);
@@ -36,7 +35,7 @@ public class Interactable : MonoBehaviour
         }
         else if (switchLight)
         {
-            thingToSwitch.SetActive(!thingToSwitch.activeInHierarchy);
+            thingToSwitch.SetActive(!thingToSwitch.activeSelf);
             if (voices.Length > 0)
             {
                 AudioManager.Instance.PlayGlobalAudio(voices[0]);

@@ -49,7 +49,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/PDealer.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/PDealer.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/PDealer.ixrara", FileMode.Open);
             Property data = (Property)bf.Deserialize(file);
             int length = data.RealEstate.Length < Dealers.Length ? data.RealEstate.Length : Dealers.Length;
             for (int i = 0; i < length; i++)
@@ -72,7 +73,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/GunSave.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/GunSave.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/GunSave.ixrara", FileMode.Open);
             GunSave data = (GunSave)bf.Deserialize(file);
             int length = data.boughtGuns.Length < guns.Length ? data.boughtGuns.Length : guns.Length;
             for (int i = 0; i < length; i++)
@@ -82,7 +84,7 @@ public class Inventory : MonoBehaviour
                     guns[i].bought = data.boughtGuns[i];
                     if (data.boughtGuns[i])
                     {
-                        RealGuns[i].ammo = data.ammo[i] + RealGuns[i].magSize;
+                        RealGuns[i].ammo = data.ammo[i];
                     }
                 }
                 else
@@ -156,7 +158,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/BankSave.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/BankSave.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/BankSave.ixrara", FileMode.Open);
             Money data = (Money)bf.Deserialize(file);
             Bank.Instance.MyMoney = data.TotalMoney;
             file.Close();
@@ -367,7 +370,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/GunSave.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/GunSave.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/GunSave.ixrara", FileMode.Open);
             GunSave data = (GunSave)bf.Deserialize(file);
             int length = data.boughtGuns.Length < guns.Length ? data.boughtGuns.Length : guns.Length;
             for (int i = 0; i < length; i++)
@@ -377,7 +381,7 @@ public class Inventory : MonoBehaviour
                     guns[i].bought = data.boughtGuns[i];
                     if (data.boughtGuns[i])
                     {
-                        RealGuns[i].ammo = data.ammo[i] + RealGuns[i].magSize;
+                        RealGuns[i].ammo = data.ammo[i];
                     }
                 }
                 else
@@ -393,7 +397,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/BankSave.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/BankSave.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/BankSave.ixrara", FileMode.Open);
             Money data = (Money)bf.Deserialize(file);
             Bank.Instance.MyMoney = data.TotalMoney;
             file.Close();
@@ -420,7 +425,8 @@ public class Inventory : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/PDealer.ixrara"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/PDealer.ixrara", FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/PDealer.ixrara", FileMode.Open);
             Property data = (Property)bf.Deserialize(file);
             int length = data.RealEstate.Length < Dealers.Length ? data.RealEstate.Length : Dealers.Length;
             for (int i = 0; i < length; i++)

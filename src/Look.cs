@@ -82,6 +82,7 @@ public class Look : MonoBehaviour
         Cursor.lockState = CursorLockMode.Locked;
         // Starts yaw from the current heading so the parent does not snap to 0.
         yaw = transform.eulerAngles.y;
+        smoothYaw = yaw;
         if (ProgressManager.Instance)
         {
             sensitivity = ProgressManager.Instance.sensitivity;

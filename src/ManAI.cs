@@ -148,7 +148,7 @@ public class ManAI : MonoBehaviour
 
     void SetPoliceTarget()
     {
-        if (IsPolice || policeHits)
+        if ((IsPolice || policeHits) && nav.enabled)
         {
             nav.SetDestination(GameManager.Instance.player.transform.position);
             if (IsShooter)
@@ -361,6 +361,7 @@ public class ManAI : MonoBehaviour
     }
     void Start()
     {
+        nav.speed = walkSpeed;
         if (IsPolice)
         {
             policeHits = true;
@@ -404,7 +405,6 @@ public class ManAI : MonoBehaviour
                 Walk();
             }
         }
-        nav.speed = walkSpeed;
         SetRagDoll(false);
 
         if (Randomise)
@@ -420,8 +420,8 @@ public class ManAI : MonoBehaviour
         {
             InvokeRepeating("GetObjectInView", 5f, 1f);
         }
-        // The agent is enabled 0.2 s after Start. Until then SetTarget and SetRandomTarget do
-        // nothing because of their enabled checks.
+        // The agent is enabled 0.2 s after Start. Until then SetTarget, SetRandomTarget and
+        // SetPoliceTarget do nothing because of their enabled checks.
         Invoke("EnableAgent", 0.2f);
     }
 

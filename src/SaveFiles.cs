@@ -19,3 +19,20 @@ public class Money
 {
     public int TotalMoney;
 }
+
+// Lets Inventory's loads build only the save classes above, so a save file that another program
+// replaced cannot make BinaryFormatter build any other object.
+public class SaveBinder : System.Runtime.Serialization.SerializationBinder
+{
+    public override System.Type BindToType(string assemblyName, string typeName)
+    {
+        foreach (System.Type type in new[] { typeof(Property), typeof(GunSave), typeof(Money) })
+        {
+            if (type.FullName == typeName)
+            {
+                return type;
+            }
+        }
+        throw new System.Runtime.Serialization.SerializationException("Not a save file: " + typeName);
+    }
+}

@@ -52,8 +52,9 @@ public class Weapon : MonoBehaviour {
 			{
 				fakeGrenade.gameObject.SetActive(true);
 			}
+			// Other weapons loaded their magazine in OnEnable; the grenade loads its saved stock.
+			LoadMagazine();
 		}
-		LoadMagazine();
 
 
 	}
@@ -182,6 +183,9 @@ public class Weapon : MonoBehaviour {
 			if(type != WeaponType.Grenade)
 			{
 				anim.SetTrigger("Reload");
+				// The rounds still loaded go back to spare ammo, so LoadMagazine tops the magazine up.
+				ammo += loadedBullets;
+				loadedBullets = 0;
 			}
 			// Shooting stays blocked until LoadMagazine sets CanShoot again.
 			CanShoot = false;

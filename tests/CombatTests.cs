@@ -71,10 +71,14 @@ public class CombatTests : GameTest
     public void ReloadAndGrenadeStock()
     {
         Weapon gun = Find<Weapon>("Shotgun");
+        Assert.Equal(24, gun.ammo);
         gun.ShootGunFx();
         gun.Reload();
         Assert.False(gun.CanShoot);
         Assert.True(gun.GetComponent<Animator>().GetBool("Reload"));
+        gun.LoadMagazine();
+        Assert.Equal(6, gun.loadedBullets);
+        Assert.Equal(23, gun.ammo);
         gun.PlayReload();
         Assert.Contains("ShotgunReload", Heard());
         gun.ammo = 4;

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,6 +20,7 @@ public class ShopTests : GameTest
         Wait(0.1f);
         Find("GarageCar4(Clone)").transform.position = Find("Garage").transform.position;
         Shop.RealGuns[1].ammo = 7;
+        Shop.RealGuns[0].ShootGunFx();
         Shop.SaveGameAll();
         Assert.Equal(2, PlayerPrefs.GetInt(MyPlayerPrefs.grenades));
         Assert.Equal(4, PlayerPrefs.GetInt("ParkedCarGarage"));
@@ -26,7 +31,9 @@ public class ShopTests : GameTest
         Assert.True(Shop.Dealers[0].bought);
         Assert.True(Shop.guns[1].bought);
         Assert.False(Shop.RealGuns[1].IsLocked);
-        Assert.Equal(8, Shop.RealGuns[1].ammo);
+        Assert.Equal(7, Shop.RealGuns[1].ammo);
+        Assert.Equal(6, Shop.RealGuns[0].loadedBullets);
+        Assert.Equal(23, Shop.RealGuns[0].ammo);
         Assert.Equal("SOLD", Shop.gunText[1].text);
         Assert.Equal(2, Game.shooter.totalGrenades);
         Assert.Equal(Find("Garage").transform.position, Find("GarageCar4(Clone)").transform.position);
@@ -58,6 +65,33 @@ public class ShopTests : GameTest
         Assert.True(Shop.guns[1].bought);
         Assert.True(Shop.Dealers[0].bought);
         Assert.Equal(1000, Bank.Instance.MyMoney);
+    }
+
+    [Fact]
+    public void DamagedOrForeignSavesAreRefusedAndSavedOver()
+    {
+        string folder = Application.persistentDataPath;
+        foreach (string save in new[] { "/GunSave.ixrara", "/BankSave.ixrara", "/PDealer.ixrara" })
+        {
+            File.WriteAllText(folder + save, "damaged");
+        }
+        Assert.Throws<SerializationException>(() => Shop.LoadData());
+        Assert.Throws<SerializationException>(() => Shop.LoadMoney());
+        Assert.Throws<SerializationException>(() => Shop.LoadProperty());
+        Bank.Instance.MyMoney = 600;
+        Shop.SaveGameAll();
+        Bank.Instance.MyMoney = 5;
+        Shop.LoadMoney();
+        Assert.Equal(600, Bank.Instance.MyMoney);
+
+        using (FileStream file = File.Create(folder + "/GunSave.ixrara"))
+        {
+#pragma warning disable SYSLIB0011
+            new BinaryFormatter().Serialize(file, new List<bool> { true, true });
+#pragma warning restore SYSLIB0011
+        }
+        SerializationException refused = Assert.Throws<SerializationException>(() => Shop.LoadData());
+        Assert.Contains("List", refused.Message);
     }
 
     [Fact]
