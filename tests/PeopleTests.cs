@@ -162,10 +162,10 @@ public class PeopleTests : GameTest
     [Fact]
     public void NavCheckLogsWhetherTheAgentIsOnTheMesh()
     {
-        Find("Person2").AddComponent<test>();
+        Find("Person2").AddComponent<NavMeshCheck>();
         Wait(0.1f);
         Assert.EndsWith("True", log.ToString().Trim());
-        Find("Crate").AddComponent<test>();
+        Find("Crate").AddComponent<NavMeshCheck>();
         Wait(0.1f);
         Assert.Contains("NullReferenceException", log.ToString());
     }
