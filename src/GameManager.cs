@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour
     public Vector3 carArrowOffset;
     public int wantedLevel;
 
-    private bool cx = true;
+    private bool canPlayRunMusic = true;
 
     public CarOrder currentOrder;
     public delegate void CarOrder();
@@ -362,7 +362,7 @@ public class GameManager : MonoBehaviour
 
     void AllowRunMusic()
     {
-        cx = true;
+        canPlayRunMusic = true;
     }
 
     public void BreakFence(Transform fence)
@@ -431,7 +431,7 @@ public class GameManager : MonoBehaviour
     public void ScarePeople(Vector3 pos, bool state)
     {
         Collider[] cols = Physics.OverlapSphere(pos, 10, scareMask);
-        int x = 0;
+        int newlyScared = 0;
         foreach (Collider col in cols)
         {
             if (col.tag == "PPL")
@@ -442,14 +442,14 @@ public class GameManager : MonoBehaviour
                 // false. Music plays if anyone counted, at most once in 5 s.
                 if (state && !scared)
                 {
-                    x++;
+                    newlyScared++;
                 }
             }
         }
-        if (x > 0 && cx)
+        if (newlyScared > 0 && canPlayRunMusic)
         {
             AudioManager.Instance.PlayGlobalAudio(AudioManager.Instance.runMusic);
-            cx = false;
+            canPlayRunMusic = false;
             Invoke("AllowRunMusic", 5);
         }
     }
@@ -515,11 +515,11 @@ public class GameManager : MonoBehaviour
         return true;
     }
 
-    public void ActivateCheat(int X)
+    public void ActivateCheat(int cheat)
     {
         // An unknown index leaves val false, so it reports deactivation.
         bool val = false;
-        switch (X)
+        switch (cheat)
         {
             case 0:
                 val = CheckReverseGravity();

@@ -6,7 +6,7 @@ public class Interactable : MonoBehaviour
     public bool switchLight;
     public GameObject thingToSwitch;
     public bool Music = true;
-    public void Interact(Vector3 a)
+    public void Interact(Vector3 position)
     {
         // Music takes priority, so switchLight is ignored while Music is on.
         if (Music)
@@ -14,7 +14,7 @@ public class Interactable : MonoBehaviour
             // Integer Random.Range excludes its max, so any clip can be picked; voices must not be
             // empty here.
             AudioManager.Instance.PlayGlobalAudio(voices[Random.Range(0, voices.Length)]);
-            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, a);
+            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, position);
         }
         else if (switchLight)
         {
@@ -26,12 +26,12 @@ public class Interactable : MonoBehaviour
         }
 
     }
-    public void ts(Vector3 bdc)
+    public void ts(Vector3 position)
     {
         if (Music)
         {
             AudioManager.Instance.PlayGlobalAudio(voices[Random.Range(0, voices.Length)]);
-            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, bdc);
+            FxManager.Instance.PlayGloabalPs(FxManager.Instance.musicPs, position);
         }
         else if (switchLight)
         {

@@ -35,11 +35,11 @@ public class Inventory : MonoBehaviour
         SaveGrenadesAndParkedCars();
 
         #if UNITY_ANDROID
-                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 {
-                    using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                    using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
                     {
-                        jo.Call("SaveGame");
+                        currentActivity.Call("SaveGame");
                     }
                 }
         #endif
@@ -279,9 +279,9 @@ public class Inventory : MonoBehaviour
     void SaveParkedCarsAndGrenades()
     {
         PlayerPrefs.SetInt(MyPlayerPrefs.grenades, GameManager.Instance.shooter.totalGrenades);
-        foreach (Garage temp in garages)
+        foreach (Garage garage in garages)
         {
-            temp.SaveParkedCar();
+            garage.SaveParkedCar();
         }
     }
 
@@ -411,11 +411,11 @@ public class Inventory : MonoBehaviour
         SaveProperty();
         SaveParkedCarsAndGrenades();
 #if UNITY_ANDROID
-        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                jo.Call("SaveGame");
+                currentActivity.Call("SaveGame");
             }
         }
 #endif

@@ -14,8 +14,8 @@ public class Loader : MonoBehaviour
     public Transform[] dudes;
     public Transform loadingIcon;
     public Vector3 backR;
-    private Transform cur_back;
-    private Transform cur_dude;
+    private Transform currentBackground;
+    private Transform currentDude;
     public bool IsLoading = false;
     private AudioSource audioSource;
     public float slideSpeed = 0.1f;
@@ -26,9 +26,8 @@ public class Loader : MonoBehaviour
     private IEnumerator Timer(int nextScene, int delay)
     {
         yield return new WaitForSeconds(delay);
-        AsyncOperation AO;
-        AO = SceneManager.LoadSceneAsync(nextScene);
-        while (!AO.isDone)
+        AsyncOperation loading = SceneManager.LoadSceneAsync(nextScene);
+        while (!loading.isDone)
         {
             yield return null;
         }
@@ -42,9 +41,9 @@ public class Loader : MonoBehaviour
             // volume takes about 1 s.
             canvasGroup.alpha = Mathf.MoveTowards(canvasGroup.alpha, 1, Time.deltaTime * 10);
             audioSource.volume = Mathf.MoveTowards(audioSource.volume, 1, Time.deltaTime);
-            cur_dude.Translate(Vector3.right * Time.deltaTime * slideSpeed);
-            cur_back.localScale = Vector3.MoveTowards(cur_back.localScale, Vector3.one * 0.8f, Time.deltaTime * 0.01f);
-            cur_back.Rotate(backR * Time.deltaTime);
+            currentDude.Translate(Vector3.right * Time.deltaTime * slideSpeed);
+            currentBackground.localScale = Vector3.MoveTowards(currentBackground.localScale, Vector3.one * 0.8f, Time.deltaTime * 0.01f);
+            currentBackground.Rotate(backR * Time.deltaTime);
             loadingIcon.Rotate(Vector3.forward * Time.deltaTime * 200);
         }
         else
@@ -82,22 +81,22 @@ public class Loader : MonoBehaviour
 
     private void UpdateData()
     {
-        // cur_back and cur_dude are always assigned together, so one null check covers both. The
-        // previous pair is hidden before a new one is picked.
-        if (cur_back != null)
+        // currentBackground and currentDude are always assigned together, so one null check covers
+        // both. The previous pair is hidden before a new one is picked.
+        if (currentBackground != null)
         {
-            cur_back.gameObject.SetActive(false);
-            cur_dude.gameObject.SetActive(false);
+            currentBackground.gameObject.SetActive(false);
+            currentDude.gameObject.SetActive(false);
         }
         // An empty backgrounds or dudes array makes this index throw.
-        cur_back = backgrounds[Random.Range(0, backgrounds.Length)];
-        cur_dude = dudes[Random.Range(0, dudes.Length)];
-        cur_back.localScale = Vector3.one;
-        cur_back.rotation = Quaternion.Euler(Vector3.zero);
+        currentBackground = backgrounds[Random.Range(0, backgrounds.Length)];
+        currentDude = dudes[Random.Range(0, dudes.Length)];
+        currentBackground.localScale = Vector3.one;
+        currentBackground.rotation = Quaternion.Euler(Vector3.zero);
         // The character restarts at x = -265 and slides right at slideSpeed units per second.
-        cur_dude.transform.localPosition = new Vector3(-265, cur_dude.transform.localPosition.y, 
-            cur_dude.transform.localPosition.z);
-        cur_back.gameObject.SetActive(true);
-        cur_dude.gameObject.SetActive(true);
+        currentDude.localPosition = new Vector3(-265, currentDude.localPosition.y, 
+            currentDude.localPosition.z);
+        currentBackground.gameObject.SetActive(true);
+        currentDude.gameObject.SetActive(true);
     }
 }

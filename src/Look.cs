@@ -15,8 +15,7 @@ public class Look : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Touch[] T = Input.touches;
-            foreach (Touch t in T)
+            foreach (Touch t in Input.touches)
             {
                 // Only touches on the right two-thirds of the screen steer the camera. With a
                 // width of 1080, x must exceed 360.
@@ -46,20 +45,20 @@ public class Look : MonoBehaviour
 
     void UpdateRotation()
     {
-        Quaternion t = Quaternion.Euler(transform.localEulerAngles);
+        Quaternion fromRot = Quaternion.Euler(transform.localEulerAngles);
         // Two stages of smoothing: the target eases toward the input, then the rotation eases
         // toward the target.
         smoothPitch = Mathf.Lerp(smoothPitch, pitch, Time.deltaTime * 30);
         Quaternion toRot = Quaternion.Euler(new Vector3(smoothPitch, 0, 0));
-        transform.localRotation = Quaternion.Lerp(t, toRot, Time.deltaTime * 20);
+        transform.localRotation = Quaternion.Lerp(fromRot, toRot, Time.deltaTime * 20);
     }
 
     void UpdateParentRotation()
     {
-        Quaternion t = Quaternion.Euler(transform.parent.transform.eulerAngles);
+        Quaternion fromRot = Quaternion.Euler(transform.parent.eulerAngles);
         smoothYaw = Mathf.Lerp(smoothYaw, yaw, Time.deltaTime * 30);
         Quaternion toRot = Quaternion.Euler(new Vector3(0, smoothYaw, 0));
-        transform.parent.transform.rotation = Quaternion.Lerp(t, toRot, Time.deltaTime * 20);
+        transform.parent.rotation = Quaternion.Lerp(fromRot, toRot, Time.deltaTime * 20);
     }
 
     public void SetRecoil(float amount)

@@ -70,9 +70,9 @@ public class ManAI : MonoBehaviour
 
     void Run()
     {
-        // The integer overload excludes its maximum, so a is 1 or 2.
-        int a = Random.Range(1, 3);
-        animator.SetTrigger("Run" + a);
+        // The integer overload excludes its maximum, so runStyle is 1 or 2.
+        int runStyle = Random.Range(1, 3);
+        animator.SetTrigger("Run" + runStyle);
         nav.speed = runSpeed;
 
     }
@@ -340,22 +340,22 @@ public class ManAI : MonoBehaviour
             {
                 follow = other.transform.parent.GetComponent<FollowAI>();
             }
-            bool pl=false;
+            bool byPlayer=false;
             if (follow==null)
             {
-                if (GameManager.Instance.carToDrive != null && GameManager.Instance.carToDrive.gameObject == other.transform.parent.transform.gameObject)
+                if (GameManager.Instance.carToDrive != null && GameManager.Instance.carToDrive.gameObject == other.transform.parent.gameObject)
                 {
-                    pl = true;
+                    byPlayer = true;
                 }
             }
             else
             {
-                pl = !follow.enabled;
+                byPlayer = !follow.enabled;
             }
-            // pl is true when the car is the player's carToDrive and has no FollowAI, or when its
+            // byPlayer is true when the car is the player's carToDrive and has no FollowAI, or when its
             // FollowAI is disabled. It reaches Die as _flipMe, which gates the wanted level and
             // the action message.
-            Die(Vector3.zero, pl, false);
+            Die(Vector3.zero, byPlayer, false);
             AudioManager.Instance.PlayRandomCarAHit();
         }
     }
@@ -468,16 +468,16 @@ public class ManAI : MonoBehaviour
     {
         if (walkSpeed != 0)
         {
-            // a is 1, 2 or 3. Styles 2 and 3 walk at 2.5, and style 2 also plays the happy song.
-            int a = Random.Range(1, 4);
-            animator.SetInteger("Walk", a);
-            if (a == 2)
+            // walkStyle is 1, 2 or 3. Styles 2 and 3 walk at 2.5, and style 2 also plays the happy song.
+            int walkStyle = Random.Range(1, 4);
+            animator.SetInteger("Walk", walkStyle);
+            if (walkStyle == 2)
             {
                 nav.speed = 2.5f;
                 audioSource.clip = AudioManager.Instance.happySong;
                 audioSource.Play();
             }
-            else if (a == 3)
+            else if (walkStyle == 3)
             {
                 nav.speed = 2.5f;
             }
@@ -496,9 +496,9 @@ public class ManAI : MonoBehaviour
 
     }
 
-    public void StopAgentAnim(int a)
+    public void StopAgentAnim(int stop)
     {
-        if (a == 1)
+        if (stop == 1)
         {
             nav.isStopped = true;
             Debug.Log("stop");
@@ -508,7 +508,7 @@ public class ManAI : MonoBehaviour
             nav.isStopped = false;
             Debug.Log("start");
         }
-        Debug.Log(a);
+        Debug.Log(stop);
 
     }
 
@@ -592,9 +592,9 @@ public class ManAI : MonoBehaviour
         {
             // Casts from 1.5 units above the feet, straight ahead, up to 15 units, and only when
             // the player is already within 15 units.
-            Vector3 direction = transform.position + Vector3.up * 1.5f;
+            Vector3 origin = transform.position + Vector3.up * 1.5f;
             RaycastHit hit;
-            if (Physics.Raycast(direction, transform.forward, out hit, scanDistance))
+            if (Physics.Raycast(origin, transform.forward, out hit, scanDistance))
             {
                 if (hit.collider.tag == "Player")
                 {
@@ -662,15 +662,15 @@ public class ManAI : MonoBehaviour
         GetComponentInChildren<Culler>().InvokeRepeating("CheckNDestroy", 3f, 3f);
     }
 
-    public void StopAgent(bool a)
+    public void StopAgent(bool stop)
     {
-        if (a)
+        if (stop)
         {
-            nav.isStopped = a;
+            nav.isStopped = stop;
         }
         else
         {
-            nav.isStopped = a;
+            nav.isStopped = stop;
         }
     }
 

@@ -30,8 +30,8 @@ public class Weapon : MonoBehaviour {
 	private float fov = 20;
 	private float onShootFov = 60;
 	private bool beingHit = false;
-	private ManAI ShootingMan;
-	private Rigidbody hitedRigidBody;
+	private ManAI shotMan;
+	private Rigidbody hitRigidbody;
 
 	/// <summary>
 	/// Loads a magazine on enable only when the weapon is empty, so switching weapons keeps a
@@ -85,16 +85,16 @@ public class Weapon : MonoBehaviour {
 		}
 	}
 
-	public void BulletHitTheMan(bool a,ManAI b)
+	public void BulletHitTheMan(bool hit,ManAI man)
 	{
-		beingHit = a;
-		ShootingMan = b;
+		beingHit = hit;
+		shotMan = man;
 	}
 
-	public void BulletHitTheMan(bool a,Rigidbody b)
+	public void BulletHitTheMan(bool hit,Rigidbody body)
 	{
-		beingHit = a;
-		hitedRigidBody = b;
+		beingHit = hit;
+		hitRigidbody = body;
 	}
 
 	/// <summary>
@@ -103,12 +103,12 @@ public class Weapon : MonoBehaviour {
 	/// </summary>
 	public void PlayShot () {
 		if (beingHit) {
-			if(ShootingMan != null){
-				ShootingMan.TakeDamage(gunDamage,transform.forward * damageForce, false);
-				ShootingMan = null;
+			if(shotMan != null){
+				shotMan.TakeDamage(gunDamage,transform.forward * damageForce, false);
+				shotMan = null;
 			}else{
-				hitedRigidBody.AddForce(transform.forward * damageForce, ForceMode.Impulse);
-				hitedRigidBody = null;
+				hitRigidbody.AddForce(transform.forward * damageForce, ForceMode.Impulse);
+				hitRigidbody = null;
 			}
 			AudioManager.Instance.PlayGlobalAudio(bang);
 			beingHit = false;
@@ -148,8 +148,8 @@ public class Weapon : MonoBehaviour {
 		if(type == WeaponType.Hand){
 			UIManager.Instance.UpdateBulletCounterText("无限制  ");
 		}else{
-			string ss = loadedBullets + "/" + ammo;
-			UIManager.Instance.UpdateBulletCounterText(ss);
+			string counter = loadedBullets + "/" + ammo;
+			UIManager.Instance.UpdateBulletCounterText(counter);
 		}
 	}
 
@@ -172,8 +172,8 @@ public class Weapon : MonoBehaviour {
 		fakeGrenade.gameObject.SetActive(false);
 		// Only forward stick input adds power, so the throw speed runs from throwPow to twice
 		// throwPow. With throwPow 10 and an axis of 0.5, the speed is 15.
-		Vector3 v = transform.forward * ( throwPow+Mathf.Clamp01(CnControls.CnInputManager.GetAxis("Vertical"))*throwPow);
-		GameManager.Instance.SpawnGrenade(fakeGrenade, v,explosionDelay);
+		Vector3 throwVelocity = transform.forward * ( throwPow+Mathf.Clamp01(CnControls.CnInputManager.GetAxis("Vertical"))*throwPow);
+		GameManager.Instance.SpawnGrenade(fakeGrenade, throwVelocity,explosionDelay);
 	}
 
 	
@@ -201,15 +201,15 @@ public class Weapon : MonoBehaviour {
 			fakeGrenade.gameObject.SetActive(true);
 		}
 		LoadMagazine();
-		using (AndroidJavaClass DTUnityPlayerActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-		using (var dt = DTUnityPlayerActivity.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
-			dt.Call("addBoom");
+			currentActivity.Call("addBoom");
 		}
 	}
 
-	public void HideHandGrenade(bool a){
-		if(a){
+	public void HideHandGrenade(bool hide){
+		if(hide){
 			fakeGrenade.gameObject.SetActive(false);
 		}else{
 			fakeGrenade.gameObject.SetActive(true);
