@@ -135,9 +135,9 @@ public class GameManager : MonoBehaviour
             // it.
             if (Vector3.Distance(player.transform.position, grabRbs[0].transform.position) > 40)
             {
-                Rigidbody temp = grabRbs[0];
+                Rigidbody oldest = grabRbs[0];
                 grabRbs.RemoveAt(0);
-                Destroy(temp);
+                Destroy(oldest);
 
             }
             else
